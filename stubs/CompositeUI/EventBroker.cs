@@ -56,14 +56,9 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
 
         internal void Subscribe(object subscriber, MethodInfo handler, ThreadOption thread)
         {
+            Action<object, EventArgs> call = (sender, e) => handler.Invoke(subscriber, new object[] { sender, e });
             SynchronizationContext context = thread == ThreadOption.UserInterface ? SynchronizationContext.Current : null;
-            subscribers.Add((sender, e) =>
-            {
-                if (context == null)
-                    handler.Invoke(subscriber, new object[] { sender, e });
-                else
-                    context.Send(state => handler.Invoke(subscriber, new object[] { sender, e }), null);
-            });
+            subscribers.Add(context == null ? call : (sender, e) => context.Send(state => call(sender, e), null));
         }
 
         public void Fire(object sender, EventArgs e)
