@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Practices.CompositeUI;
 using System.Windows.Threading;
-using Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container;
 
 namespace Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container
 {

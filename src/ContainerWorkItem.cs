@@ -2,7 +2,6 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using System.Windows;
-using System.Drawing;
 using EngineResources = Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Properties.Resources;
 
 namespace Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container
