@@ -18,9 +18,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container
         [EventSubscription("Event://iPCS//Graphic//Debug//LoadContainerWindow", Thread = ThreadOption.UserInterface)]
         public void ReLoad(object sender, DataEventArgs<bool> args)
         {
-            MyContainer shellWindow = null;
-            
-            shellWindow = RootWorkItem.Items.Get<MyContainer>("MyContainer");
+            MyContainer shellWindow = RootWorkItem.Items.Get<MyContainer>("MyContainer");
 
             if (shellWindow != null)
             {
@@ -96,16 +94,12 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container
                     shellWindow.WindowState = System.Windows.WindowState.Normal;
                     break;
             }
-
-            return;
         }
 
         [EventSubscription("Event://iPCS//Graphic//Debug//CloseDebugWindow", Thread = ThreadOption.UserInterface)]
         public void ClosedWindow(object sender, DataEventArgs<bool> args)
         {
-            MyContainer shellWindow = null;
-
-            shellWindow = RootWorkItem.Items.Get<MyContainer>("MyContainer");
+            MyContainer shellWindow = RootWorkItem.Items.Get<MyContainer>("MyContainer");
 
             if (shellWindow != null)
             {
