@@ -50,7 +50,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container
         {
             // The root work item is kept so that OnClosing can unregister the same site.
             this.rootWorkItem = item;
-            // 0. Contribute the site for adding tools
+            // Contribute the site for adding tools
             this.rootWorkItem.UIExtensionSites.RegisterSite("EngineToolbar", this.toolBar);
         }
 
@@ -68,7 +68,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.Engine.Container
 
             isclosing = true;
 
-            // 0. Uncontribute the site
+            // Uncontribute the site
             this.rootWorkItem.UIExtensionSites.UnregisterSite("EngineToolbar");
             
             // The workspace is removed from the root before the grid is cleared, so nothing refers
